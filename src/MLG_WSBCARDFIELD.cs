@@ -116,7 +116,7 @@ namespace WSBKernel
             SG_NORMAL,                    ///< 額外，沒有被分類到以上類別的欄位
             SG_CATEGORY,                  ///< List today Category / Contact Group
             SG_NICKNAME,                  ///< Nick Name / AKA
-            SG_IMAGEFILES,                ///< Image File Location
+            SG_IMAGEFILE,                 ///< Image File Location
             SG_USERDEFINE,
 
             LABEL_LOCAL = 101,            //本機連絡資訊LabelID

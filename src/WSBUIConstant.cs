@@ -87,7 +87,10 @@ namespace WSBKernel
         PP_CHARSET_TURKISH_AUTO     = 0x001F,
         PP_CHARSET_GREEK            = 0x0008,
         PP_CHARSET_CZECH            = 0x0005,
-        PP_CHARSET_SLOVAK           = 0x001B
+        PP_CHARSET_SLOVAK           = 0x001B,
+        // Not charsets: the defaults of a card's recognition charsets when it holds none.
+        RENG_FULL_NUMBER            = 0xFFFE,
+        ORIENTATION_MAP             = 0xFFFF
     }
 
     #endregion

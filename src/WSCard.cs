@@ -364,8 +364,13 @@ namespace WSBKernel
             if (rCard.Logo.Length > 0)
                 UpdateImage(rCard.Logo, CardImageType.CIT_LOGO);
 
-            // Passing false keeps the image fields that were just updated above.
+            // Passing false keeps the image fields that were just updated above; this card's own ID
+            // and times are put back after the clear.
+            WSField fldID = this[WCFieldID.Card_ID], fldCrt = this[WCFieldID.Crt_Time], fldMdy = this[WCFieldID.Mdy_Time];
             ClearField(false);
+            SetField(ref fldID);
+            SetField(ref fldCrt);
+            SetField(ref fldMdy);
             List<WCFieldID> lFID = new List<WCFieldID>();
             rCard.GetAllFieldID(ref lFID);
             foreach (WCFieldID fid in lFID)
@@ -781,7 +786,7 @@ namespace WSBKernel
                        CARD_SIDE_TYPE cst, 
                        CARD_CREATE_TYPE cct)
         {
-            m_stUserFor = CARD_USE_FOR.CUF_INSTER_TO_DB;
+            m_stUserFor = cuf;
             m_gsPhone = new WSGroupShare(SHARE_GROUP.SG_PHONE, SHARE_GROUP_MAX_COUNT.SGMC_PHONE);
             m_gsEmail = new WSGroupShare(SHARE_GROUP.SG_EMAIL, SHARE_GROUP_MAX_COUNT.SGMC_ADDRESS);
             m_gsWeb = new WSGroupShare(SHARE_GROUP.SG_WEB, SHARE_GROUP_MAX_COUNT.SGMC_ADDRESS);
@@ -904,7 +909,7 @@ namespace WSBKernel
         }
         public WCLabelID LabelID
         {
-            get { return (WCLabelID)GetIntField(WCFieldID.LabelID, (int)WCLabelID.LABEL_ONE); }
+            get { return (WCLabelID)GetIntField(WCFieldID.LabelID, (int)WCLabelID.LABEL_LOCAL); }
             set { SetIntField(WCFieldID.LabelID, (int)value); }
         }
 
@@ -952,7 +957,7 @@ namespace WSBKernel
         }
         public CARD_CREATE_TYPE CreateType
         {
-            get { return (CARD_CREATE_TYPE)GetIntField(WCFieldID.Create_Type, (int)CARD_CREATE_TYPE.CCT_INPUT); }
+            get { return (CARD_CREATE_TYPE)GetIntField(WCFieldID.Create_Type, (int)CARD_CREATE_TYPE.CCT_TYPE); }
             set { SetIntField(WCFieldID.Create_Type, (int)value); }
         }
 
@@ -1387,12 +1392,10 @@ namespace WSBKernel
                     bRes = m_rNormalField.RemoveField(fID);
                     break;
                 case SHARE_GROUP.SG_ADDRESS:
-                    // For addresses and images, the return value stays false even when a field was
-                    // removed.
-                    m_gsAddr.RemoveField(fID);
+                    bRes = m_gsAddr.RemoveField(fID);
                     break;
                 case SHARE_GROUP.SG_IMAGEFILE:
-                    m_gfPic.RemoveField(fID);
+                    bRes = m_gfPic.RemoveField(fID);
                     break;
             }
             return bRes;
@@ -1667,6 +1670,7 @@ namespace WSBKernel
                 case WCFieldCateID.Index_LastName:
                 case WCFieldCateID.Index_Company:
                 case WCFieldCateID.CardSideType:
+                case WCFieldCateID.Create_Type:
                 case WCFieldCateID.LabelID:
                 case WCFieldCateID.CardSideLength:
                 case WCFieldCateID.ExtraInfo:
@@ -1692,7 +1696,7 @@ namespace WSBKernel
                 case SHARE_GROUP.SG_ADDRESS:
                     return (int)SHARE_GROUP_MAX_COUNT.SGMC_ADDRESS;
                 case SHARE_GROUP.SG_COMPANY:
-                    return (int)SHARE_GROUP_MAX_COUNT.SGMC_ORG;
+                    return (int)SHARE_GROUP_MAX_COUNT.SGMC_COMPANY;
                 case SHARE_GROUP.SG_CATEGORY:
                     // -1 marks groups with no fixed maximum, and 0 marks categories that belong to
                     // no group.
@@ -1706,7 +1710,7 @@ namespace WSBKernel
                 case SHARE_GROUP.SG_NICKNAME :
                     return (int)SHARE_GROUP_MAX_COUNT.SGMC_NICKNAME;
                 case SHARE_GROUP.SG_USERDEFINE:
-                    return (int)SHARE_GROUP_MAX_COUNT.SGMC_USERDEFIEN;
+                    return (int)SHARE_GROUP_MAX_COUNT.SGMC_USERDEFINE;
                 case SHARE_GROUP.SG_NORMAL:
                     return -1;
                 case SHARE_GROUP.SG_PHONE:
@@ -1714,7 +1718,7 @@ namespace WSBKernel
                 case SHARE_GROUP.SG_WEB:
                      return (int)SHARE_GROUP_MAX_COUNT.SGMC_WEB;
                 case SHARE_GROUP.SG_IMAGEFILE :
-                    return (int)SHARE_GROUP_MAX_COUNT.SGMC_IMAGE;
+                    return (int)SHARE_GROUP_MAX_COUNT.SGMC_IMGFILE;
                 default:
                     return 0;
             }
@@ -1757,7 +1761,7 @@ namespace WSBKernel
         {
             // This tries sequence numbers up to the user-define maximum. It returns 0 when every
             // slot is taken, and SetField rejects ID 0, so such a field is dropped.
-            for (int i = 0; i < (int)SHARE_GROUP_MAX_COUNT.SGMC_USERDEFIEN; i++)
+            for (int i = 0; i < (int)SHARE_GROUP_MAX_COUNT.SGMC_USERDEFINE; i++)
             {
                 WCFieldID wcm = WSField.GetFieldID(nCateID, i);
                 if (GetField(wcm) == null)

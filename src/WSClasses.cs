@@ -503,8 +503,8 @@ namespace WSBKernel
 
         public WSCateField()
         {
-            // A new category list starts out flagged as needing correction.
-            m_bNeedToModify = true;
+            // A new category list needs no correction.
+            m_bNeedToModify = false;
             m_rList = new List<CateItem>();
         }
         /// <summary>

@@ -155,6 +155,11 @@ namespace WSBKernel
         ID_BCR_TITLE_SKYPE = 5169,
         ID_BCR_TITLE_MESSENGER,
         ID_BCR_ENG_MiddleNAME = 5078,
+        // User-defined fields: two ranges of 99 IDs, the English one exactly 1000 above.
+        ID_BCR_User_Define1 = 5201,
+        ID_BCR_User_Define99 = 5299,
+        ID_BCR_ENG_User_Define1 = 6201,
+        ID_BCR_ENG_User_Define99 = 6299,
 
 
 

@@ -42,7 +42,7 @@ namespace WSBKernel
             // into the category, so it is ignored and the ID is left unchanged.
             if (nseq < 16)
             {
-                this.m_nID = WSField.GetFieldID(this.GetCateID(m_nID), nseq);
+                this.m_nID = WSField.GetFieldID(WSField.GetCateID(m_nID), nseq);
             }
 
         }
@@ -524,6 +524,7 @@ namespace WSBKernel
                 case WCFieldCateID.Recognize_charset:
                 case WCFieldCateID.Status:
                 case WCFieldCateID.CardSideType:
+                case WCFieldCateID.Create_Type:
                 case WCFieldCateID.LabelID:
                 case WCFieldCateID.CardSideLength:
                     return FIELD_CONTENT_TYPE.FCT_INT;

@@ -461,10 +461,10 @@ namespace WSBKernel
                         if (strChar[0] != '\0')
                             str += strChar[0];
                     }
-                    // Only line and mail-address fields are rebuilt from the joined text; other
-                    // types keep the per-character data added above.
-                    if (wType == ((short)KernelID.KID_LINE) ||
-                        wType == ((short)KernelID.KID_MAILADD))
+                    // Only address fields are parsed from the joined text; other types keep the
+                    // per-character data added above.
+                    if (wType == ((short)KernelID.ICR_ENG_ADDRESS) ||
+                        wType == ((short)KernelID.ICR_ADDRESS))
                     {
                         BinField.FromKernelString(str, wFrontCharSetSetting);
                     }
@@ -509,8 +509,8 @@ namespace WSBKernel
                         if (strChar[0] != '\0')
                             str += strChar[0];
                     }
-                    if (wType == ((short)KernelID.KID_LINE) ||
-                        wType == ((short)KernelID.KID_MAILADD))
+                    if (wType == ((short)KernelID.ICR_ENG_ADDRESS) ||
+                        wType == ((short)KernelID.ICR_ADDRESS))
                     {
                         BinField.FromKernelString(str, wBackCharSetSetting);
                     }
@@ -579,8 +579,8 @@ namespace WSBKernel
                                     str += strChar[0];
                             }
 
-                            if (wType == ((short)KernelID.KID_LINE) ||
-                                wType == ((short)KernelID.KID_MAILADD))
+                            if (wType == ((short)KernelID.ICR_ENG_ADDRESS) ||
+                                wType == ((short)KernelID.ICR_ADDRESS))
                             {
                                 BinField.FromKernelString(str, eSetted);
                             }
@@ -697,8 +697,8 @@ namespace WSBKernel
                                     str += strChar[0];
                             }
 
-                            if (wType == ((short)KernelID.KID_LINE) ||
-                                wType == ((short)KernelID.KID_MAILADD))
+                            if (wType == ((short)KernelID.ICR_ENG_ADDRESS) ||
+                                wType == ((short)KernelID.ICR_ADDRESS))
                             {
                                 BinField.FromKernelString(str, eSetted);
                             }
@@ -776,8 +776,8 @@ namespace WSBKernel
                                     str += strChar[0];
                             }
 
-                            if (wType == ((short)KernelID.KID_LINE) ||
-                                wType == ((short)KernelID.KID_MAILADD))
+                            if (wType == ((short)KernelID.ICR_ENG_ADDRESS) ||
+                                wType == ((short)KernelID.ICR_ADDRESS))
                             {
                                 BinField.FromKernelString(str, eSetted);
                             }
@@ -824,9 +824,9 @@ namespace WSBKernel
 
         public static WRECOG_CharSet GetRecogAt(int nIdx)
         {
-            // The check admits nIdx equal to the count, and negative values, so GetValue can throw
-            // IndexOutOfRangeException for those; only larger indexes fall back to English.
-            if (nIdx > GetRecogCharSetCount())
+            // Every index at or past the count falls back to English; a negative one makes
+            // GetValue throw IndexOutOfRangeException.
+            if (nIdx >= GetRecogCharSetCount())
                 return WRECOG_CharSet.PP_CHARSET_ENGLISH_AUTO;
 
             // Enum.GetValues returns members in order of their numeric values, so nIdx counts
@@ -927,9 +927,7 @@ namespace WSBKernel
             WRECOG_CharSet reg = WRECOG_CharSet.PP_CHARSET_ENGLISH_AUTO;
             switch (ui)
             {
-                // CATALAN shares the PRC Chinese mapping, and CROATIAN the Czech one, so neither
-                // converts back to itself.
-                case WCUI_CharSet.CATALAN:
+                // CROATIAN shares the Czech mapping, so it does not convert back to itself.
                 case WCUI_CharSet.CHINESE_SC:
                     reg = WRECOG_CharSet.PP_CHARSET_CHINESE_PRC;
                     break;

@@ -292,10 +292,10 @@ namespace WSBKernel
         {
             //获得字符集的Parent（前八位）
             ADDR_FMT af = ADDR_FMT.AF_USA;
-            // The parent charset sits in the high byte, so dividing by 256 drops the low byte. For
-            // example 0x0412 / 256 = 0x04. Any parent not listed, including an unknown value,
+            // The primary language sits in the low byte, so % 256 drops the sublanguage. For
+            // example 0x0804 % 256 = 0x04. Any parent not listed, including an unknown value,
             // falls back to AF_USA.
-            switch ((WRECOG_CharSet)(UInt16)(((UInt16)wCharSet) / 256))
+            switch ((WRECOG_CharSet)(UInt16)(((UInt16)wCharSet) % 256))
             {
                 case WRECOG_CharSet.PP_CHARSET_CHINESE_AUTO:
                     af = ADDR_FMT.AF_TAIWAN;
@@ -438,9 +438,9 @@ namespace WSBKernel
         /// <returns></returns>
         public string ToDBString()
         {
-            // The database string is the formatted address for the current Fmt, not the
-            // newline-separated layout FromDBString parses.
-            return ToString();
+            // The layout FromDBString parses: street, city, state, zip, country key and the ADDR_FMT
+            // name, each ended by "\n".
+            return Street + "\n" + city + "\n" + state + "\n" + zip + "\n" + strCountryCode + "\n" + Fmt + "\n";
         }
 
 
@@ -450,9 +450,9 @@ namespace WSBKernel
         /// <returns></returns>
         public bool IsValidate()
         {
-            // Returns true only when every field is null; empty strings count as set.
-            if (Street == null && city == null && state == null && zip == null && country == null) return true;
-            return false;
+            // Returns false only when every field is null; empty strings count as set.
+            if (Street == null && city == null && state == null && zip == null && country == null) return false;
+            return true;
         }
 
         /// <summary>
