@@ -1052,6 +1052,8 @@ namespace WSBKernel
             Stream stream = client.OpenRead(Url);
             StreamReader streamReader = new StreamReader(stream, System.Text.Encoding.UTF8);
             string strLocation = streamReader.ReadToEnd();
+            // Closing the reader frees the connection; left open, a third lookup waits for one.
+            streamReader.Close();
             // The response is read as comma-separated values, with the latitude and longitude
             // taken from the third and fourth items.
             string[] strCSVlocation = strLocation.Split(',');
