@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using WSBKernel;
@@ -18,7 +17,7 @@ namespace WSBKernel.Tests
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             IWebProxy saved = WebRequest.DefaultWebProxy;
-            using (Process server = Process.Start(new ProcessStartInfo("python3", Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(GeocoderTests).Assembly.Location), "../../../../stubs/geocoder/geocoder.py")) + " " + port) { UseShellExecute = false }))
+            using (Process server = Process.Start(new ProcessStartInfo("python3", RepoPath("stubs/geocoder/geocoder.py") + " " + port) { UseShellExecute = false }))
             {
                 try
                 {

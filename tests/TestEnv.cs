@@ -43,6 +43,14 @@ namespace WSBKernel.Tests
         }
 
         /// <summary>
+        /// A file of the checkout, from the tests' output folder.
+        /// </summary>
+        protected static string RepoPath(string relative)
+        {
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(TestEnv).Assembly.Location), "../../../..", relative));
+        }
+
+        /// <summary>
         /// A small JPEG-headed file, and the text beside it that the engine stand-in reads off it.
         /// </summary>
         protected string WriteImage(string name, params string[] fields)
