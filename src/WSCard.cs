@@ -1897,7 +1897,7 @@ namespace WSBKernel
                 try
                 {
                     bool bRes = false;
-                    using (FileStream file = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.Write))
+                    using (FileStream file = new FileStream(filename, FileMode.Create, FileAccess.Write))
                     {
                         using (BinaryWriter writer = new BinaryWriter(file))
                         {

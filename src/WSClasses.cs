@@ -109,7 +109,7 @@ namespace WSBKernel
             Finial();
 
             /////如果过量，从后面进行提取
-            if (m_rField.Count > MaxCount)
+            if (MaxCount >= 0 && m_rField.Count > MaxCount)
             {
                 WSFieldSortByIDSeq wsfsorth = new WSFieldSortByIDSeq();
                 // Trimming first sorts by seq, keeps the first MaxCount entries, and then re-sorts

@@ -261,7 +261,7 @@ namespace WSBKernel
            StringReader strrdr1=new StringReader(strSrc);
            XmlReader xmlrdr = XmlReader.Create(strrdr1);
            xmlrdr.ReadToFollowing("ADDFMT");// 還沒跳到節點就Get得到Null
-           string strAddr =	xmlrdr.Value;
+           string strAddr =	xmlrdr.ReadString();
            return strAddr ;
 
         }

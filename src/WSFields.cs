@@ -138,9 +138,11 @@ namespace WSBKernel
                 }
                 else
                 {
-                    // AddEmpty returns -1 when full; the indexer then yields default(T) and
-                    // mygroup becomes null.
+                    // AddEmpty returns -1 when full; the other collection's remaining groups are
+                    // then left out.
                     int nAddID = AddEmpty();
+                    if (nAddID < 0)
+                        break;
                     mygroup = this[nAddID] as WSGroup;
                 }
                 WSGroup othergroup = otherGroup[ndx] as WSGroup;
@@ -192,13 +194,13 @@ namespace WSBKernel
         }
 
         /// <summary>
-        /// Walks from the end so that removing an empty group does not shift indexes still to be
-        /// visited; each group is given its current index before the emptiness test.
+        /// Walks from the front and steps on only past a kept group, so each group is given its
+        /// index after the empty groups before it are removed.
         /// </summary>
         public void Finial()
         {
-            int ndx = m_rList.Count - 1;
-            while (ndx >= 0)
+            int ndx = 0;
+            while (ndx < m_rList.Count)
             {
                 WSGroup wg = m_rList[ndx] as WSGroup;
                 wg.Finial(ndx);
@@ -206,7 +208,8 @@ namespace WSBKernel
                 {
                     m_rList.RemoveAt(ndx);
                 }
-                ndx--;
+                else
+                    ndx++;
             }
         }
 

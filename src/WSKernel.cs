@@ -156,7 +156,7 @@ namespace WSBKernel
             }          
         }
        
-        public static unsafe int GetAllCharSet(ushort[] aryCharSetID)
+        public static unsafe int GetAllCharSet(ref ushort[] aryCharSetID)
         {   
             try
             {
@@ -166,8 +166,7 @@ namespace WSBKernel
                 // more is allocated and the call repeated once.
                 if (rtn == -11)
                 {  
-                    // Array.Resize binds a new array to the local parameter only; the caller's
-                    // array keeps its old length and does not receive the second call's data.
+                    // The caller's array is enlarged, and it receives the second call's data.
                     Array.Resize<ushort>(ref aryCharSetID, (int)nGetNum+1);
                     rtn = WCard_GetAllCharSet(aryCharSetID, aryCharSetID.Length, &nGetNum);
                 }
@@ -179,7 +178,7 @@ namespace WSBKernel
             { return 0; }
         }
 
-        public unsafe ushort GetRegionByCharSetID(ushort wCharSetID, ushort[] aryRegion, bool bAutoMode)
+        public unsafe ushort GetRegionByCharSetID(ushort wCharSetID, ref ushort[] aryRegion, bool bAutoMode)
         {
             try
             {
@@ -187,8 +186,7 @@ namespace WSBKernel
                 int rtn = WCard_GetRegionByCharSetID(wCharSetID, aryRegion, aryRegion.Length, &nGetNum, bAutoMode);
                 if (rtn == -11)
                 {//array too small
-                    // As in GetAllCharSet, the enlarged array is local, so the caller's aryRegion
-                    // is not the one filled by the retry.
+                    // As in GetAllCharSet, the caller's aryRegion is enlarged and filled by the retry.
                     Array.Resize<ushort>(ref aryRegion, (int)nGetNum + 1);
                     rtn = WCard_GetRegionByCharSetID(wCharSetID, aryRegion, aryRegion.Length, &nGetNum, bAutoMode);
                 }
@@ -426,9 +424,9 @@ namespace WSBKernel
 
                 ushort wFieldIdx = 0;
                 int nNumOfField = 0;
-                // The result of manual recognition is not checked here; on failure nNumOfField
-                // stays 0 and the field loop does not run.
                 WSKernel.ER_REG rtn = ManualRecogSide(ref nNumOfField, wFrontCharSetSetting, true, 0);
+                if (rtn != WSKernel.ER_REG.ER_SUCESS)
+                    return rtn;
 
                 for (wFieldIdx = 0; wFieldIdx < nNumOfField; wFieldIdx++)
                 {
@@ -458,7 +456,7 @@ namespace WSBKernel
                         int rtn3 = WCard_GetCharByFieldIdx(wFieldIdx, wCharIdx, strChar, strChar.Capacity, ref nLengthReq);
 
                         BinField.AddCharByIdx(strChar.ToString(), rectChar);
-                        if (strChar[0] != '\0')
+                        if (strChar.Length > 0 && strChar[0] != '\0')
                             str += strChar[0];
                     }
                     // Only address fields are parsed from the joined text; other types keep the
@@ -481,7 +479,9 @@ namespace WSBKernel
                     return rtn2;
 
                 int nNumOfField2 = 0;
-                ManualRecogSide(ref nNumOfField2, wBackCharSetSetting, true, 0);
+                rtn2 = ManualRecogSide(ref nNumOfField2, wBackCharSetSetting, true, 0);
+                if (rtn2 != WSKernel.ER_REG.ER_SUCESS)
+                    return rtn2;
 
 
                 ushort wFieldIdx2 = 0;
@@ -506,7 +506,7 @@ namespace WSBKernel
                         int rtn3 = WCard_GetCharByFieldIdx(wFieldIdx2, wCharIdx, strChar, strChar.Capacity, ref nLengthReq);
 
                         BinField.AddCharByIdx(strChar.ToString(), rectChar);
-                        if (strChar[0] != '\0')
+                        if (strChar.Length > 0 && strChar[0] != '\0')
                             str += strChar[0];
                     }
                     if (wType == ((short)KernelID.ICR_ENG_ADDRESS) ||
@@ -518,8 +518,8 @@ namespace WSBKernel
                 }
                 rCard.BackRecogCharSet = wBackCharSetSetting;
             }
-            // The side type is set only when every SetCardImageFile succeeded, because those
-            // failures return early.
+            // The side type is set only when every SetCardImageFile and recognition succeeded,
+            // because those failures return early.
             rCard.CardSideType = eCST;
             return WSKernel.ER_REG.ER_SUCESS;
         }
@@ -575,7 +575,7 @@ namespace WSBKernel
                                     wCharIdx, strChar, strChar.Capacity, ref nLengthReq);
 
                                 BinField.AddCharByIdx(strChar.ToString(), rectChar);
-                                if (strChar[0] != '\0')
+                                if (strChar.Length > 0 && strChar[0] != '\0')
                                     str += strChar[0];
                             }
 
@@ -693,7 +693,7 @@ namespace WSBKernel
                                     wCharIdx, strChar, strChar.Capacity, ref nLengthReq);
 
                                 BinField.AddCharByIdx(strChar.ToString(), rectChar);
-                                if (strChar[0] != '\0')
+                                if (strChar.Length > 0 && strChar[0] != '\0')
                                     str += strChar[0];
                             }
 
@@ -772,7 +772,7 @@ namespace WSBKernel
                                     wCharIdx, strChar, strChar.Capacity, ref nLengthReq);
 
                                 BinField.AddCharByIdx(strChar.ToString(), rectChar);
-                                if (strChar[0] != '\0')
+                                if (strChar.Length > 0 && strChar[0] != '\0')
                                     str += strChar[0];
                             }
 
@@ -824,9 +824,8 @@ namespace WSBKernel
 
         public static WRECOG_CharSet GetRecogAt(int nIdx)
         {
-            // Every index at or past the count falls back to English; a negative one makes
-            // GetValue throw IndexOutOfRangeException.
-            if (nIdx >= GetRecogCharSetCount())
+            // Every index at or past the count, or negative, falls back to English.
+            if (nIdx < 0 || nIdx >= GetRecogCharSetCount())
                 return WRECOG_CharSet.PP_CHARSET_ENGLISH_AUTO;
 
             // Enum.GetValues returns members in order of their numeric values, so nIdx counts

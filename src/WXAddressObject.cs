@@ -657,11 +657,11 @@ namespace WSBKernel
         }
         /// <summary>
         /// Percent-encodes every UTF-8 byte as %XX, ASCII included: "A" becomes "%41". A null
-        /// argument throws from Encoding.GetBytes.
+        /// argument gives "".
         /// </summary>
         private string GetUTF8(string strSource)
         {
-            byte[] yy = System.Text.Encoding.UTF8.GetBytes(strSource);
+            byte[] yy = System.Text.Encoding.UTF8.GetBytes(strSource ?? "");
 
             string zx = "";
             foreach (byte test in yy)
@@ -673,9 +673,8 @@ namespace WSBKernel
         }
         public string ToGoogleURL()
         {
-            // The country name is added without encoding, unlike the other parts. The zip is left
-            // out of the query.
-            return "http://maps.google.com/maps?q=" + GetUTF8(GetGoogleStreet()) + "+" + GetUTF8(city) + "+" + GetUTF8(state) + "+" + country;
+            // The zip is left out of the query.
+            return "http://maps.google.com/maps?q=" + GetUTF8(GetGoogleStreet()) + "+" + GetUTF8(city) + "+" + GetUTF8(state) + "+" + GetUTF8(country);
         }
         /// <summary>
         /// Map text leaves out zip and country for the USA and Europe formats, and uses the trimmed

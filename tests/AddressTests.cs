@@ -25,8 +25,10 @@ namespace WSBKernel.Tests
             Assert.Equal("1 Main St 5\nSpringfield\nIL\n62701\nUSA\n", addr.ToSyncString());
             Assert.Equal("1 Main St ", addr.GetGoogleStreet());
             Assert.Equal("1 Main St , Springfield, IL", addr.toGoogleAddress());
-            Assert.Equal("http://maps.google.com/maps?q=%31%20%4D%61%69%6E%20%53%74%20+%53%70%72%69%6E%67%66%69%65%6C%64+%49%4C+USA",
+            Assert.Equal("http://maps.google.com/maps?q=%31%20%4D%61%69%6E%20%53%74%20+%53%70%72%69%6E%67%66%69%65%6C%64+%49%4C+%55%53%41",
                 addr.ToGoogleURL());
+            Assert.Equal("http://maps.google.com/maps?q=%31%20%4D%61%69%6E%20%53%74%20+++", new WSBinField { Street = "1 Main St 5" }.ToGoogleURL());
+            Assert.Equal("1 Main St", new WSField(WCFieldID.Office_Address1).GetAddrStringBySrc("<Card><ADDFMT>1 Main St</ADDFMT></Card>"));
 
             WSBinField empty = new WSBinField();
             Assert.False(empty.IsValidate());

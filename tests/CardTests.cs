@@ -194,6 +194,8 @@ namespace WSBKernel.Tests
             Assert.Equal(Env.ProjectPath + "pic/" + card.CardID + "_b.yxo", card.Back_Pic);
             Assert.Equal(Env.ProjectPath + "pic/" + card.CardID + "_l.yxo", card.Logo);
             Assert.Equal(new byte[] { 0xFF, 0xD8, 9 }, File.ReadAllBytes(card.Back_Pic));
+            card.UpdateImage(new byte[] { 0xFF, 0xD8 }, WSCard.CardImageType.CIT_BACK);
+            Assert.Equal(new byte[] { 0xFF, 0xD8 }, File.ReadAllBytes(card.Back_Pic));
             Assert.Equal(File.ReadAllBytes(src), File.ReadAllBytes(card.Front_Pic));
 
             WSField front = SidedField(WCFieldID.Office_TEL1, "1", CARDSIDE.CS_FRONT);
@@ -248,6 +250,14 @@ namespace WSBKernel.Tests
             Assert.Null(split[WCFieldID.Office_TEL1]);
             Assert.False(new WSCard(CARD_USE_FOR.CUF_INSTER_TO_DB).SplitCard(out split));
             Assert.Null(split);
+
+            // A group with no limit keeps every merged field.
+            WSGroupShare normal = new WSGroupShare(SHARE_GROUP.SG_NORMAL, SHARE_GROUP_MAX_COUNT.SGMC_NORMAL);
+            normal.SetFieldString(WCFieldID.Note, "a");
+            WSGroupShare otherNormal = new WSGroupShare(SHARE_GROUP.SG_NORMAL, SHARE_GROUP_MAX_COUNT.SGMC_NORMAL);
+            otherNormal.SetFieldString(WCFieldID.Corpate_Number, "1");
+            normal.MergeGroup(otherNormal);
+            Assert.Equal(2, normal.Count);
 
             back = new WSCard(CARD_USE_FOR.CUF_INSTER_TO_DB);
             back.UpdateImage(img, WSCard.CardImageType.CIT_FRONT);
@@ -318,6 +328,15 @@ namespace WSBKernel.Tests
             Assert.Equal("", card.Front_Pic);
             card.UpdateCard(other, true);
             Assert.True(File.Exists(card.Front_Pic));
+
+            // Groups past this collection's limit are left out.
+            WSGroups<WSNameGroup> one = new WSGroups<WSNameGroup>(1), two = new WSGroups<WSNameGroup>(4);
+            one.GetandInsert(0).FirstName = "Old";
+            two.GetandInsert(0).FirstName = "Jane";
+            two.GetandInsert(1).FirstName = "Taro";
+            one.Update(two);
+            Assert.Equal(1, one.Count);
+            Assert.Equal("Jane", one[0].FirstName);
 
             WSCard target = NewCard("Old", "Name", "Gamma");
             target.SetFieldString(WCFieldID.Office_TEL1, "1");

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text;
 using WSBKernel;
 using Xunit;
 
@@ -35,15 +36,17 @@ namespace WSBKernel.Tests
         public void EngineCharsetsAndRegions()
         {
             ushort[] all = new ushort[40];
-            Assert.Equal(26, WSKernel.GetAllCharSet(all));
+            Assert.Equal(26, WSKernel.GetAllCharSet(ref all));
             Assert.Contains((ushort)JA, all);
-            Assert.Equal(26, WSKernel.GetAllCharSet(new ushort[2]));
+            ushort[] few = new ushort[2];
+            Assert.Equal(26, WSKernel.GetAllCharSet(ref few));
+            Assert.Contains((ushort)JA, few);
 
-            ushort[] regions = new ushort[8];
-            Assert.Equal(4, NewKernel().GetRegionByCharSetID(0x0004, regions, true));
+            ushort[] regions = new ushort[2];
+            Assert.Equal(4, NewKernel().GetRegionByCharSetID(0x0004, ref regions, true));
             Assert.Equal(new ushort[] { 0x0004, 0x0404, 0x0804, 0x0C04 }, new[] { regions[0], regions[1], regions[2], regions[3] });
-            Assert.Equal(2, NewKernel().GetRegionByCharSetID((ushort)WRECOG_CharSet.PP_CHARSET_SPANISH_MX, regions, true));
-            Assert.Equal(0, NewKernel().GetRegionByCharSetID(0x0099, regions, true));
+            Assert.Equal(2, NewKernel().GetRegionByCharSetID((ushort)WRECOG_CharSet.PP_CHARSET_SPANISH_MX, ref regions, true));
+            Assert.Equal(0, NewKernel().GetRegionByCharSetID(0x0099, ref regions, true));
         }
 
         // B4
@@ -119,6 +122,8 @@ namespace WSBKernel.Tests
             Assert.Equal(JA, card.FrontRecogCharSet);
             Assert.Equal("アクメ株式会社", card.Organization[0].Company);
             Assert.Equal(WSKernel.ER_REG.ER_PARAMETER_FAIL, NewKernel().ManualRecogCard("", null, EN, JA, ref card));
+            Assert.Equal(WSKernel.ER_REG.ER_CHARSET_NOT_SUPPORT, NewKernel().ManualRecogCard(WriteFront(), null, WRECOG_CharSet.PP_NULL, JA, ref card));
+            Assert.Equal(WSKernel.ER_REG.ER_CHARSET_NOT_SUPPORT, NewKernel().ManualRecogCard(WriteFront(), WriteBack(), EN, WRECOG_CharSet.PP_NULL, ref card));
         }
 
         // B7
@@ -152,6 +157,21 @@ namespace WSBKernel.Tests
             File.WriteAllBytes(plain, new byte[] { (byte)'B', (byte)'M', 0 });
             Assert.Equal(WSKernel.ER_REG.ER_SUCESS, kernel.AutoRecogOnSideCard(plain, EN, ref bmp));
             Assert.Equal(0, bmp.Phone.Count);
+        }
+
+        // An empty character from the engine is left out of the field's text. The stand-in reads
+        // the bytes C0 80 as the character U+0000, which the engine gives as an empty character.
+        [Fact]
+        public void EmptyCharacterIsSkipped()
+        {
+            string img = WriteImage("blank.jpg");
+            File.WriteAllBytes(img + ".txt", Encoding.GetEncoding(28591).GetBytes("5055\t555\u00C0\u00800100\n"));
+            WSCard card = null;
+            Assert.Equal(WSKernel.ER_REG.ER_SUCESS, NewKernel().AutoRecogOnSideCard(img, EN, ref card));
+            Assert.Equal("5550100", card.GetFieldString(WCFieldID.Office_TEL1));
+            card = null;
+            Assert.Equal(WSKernel.ER_REG.ER_SUCESS, NewKernel().ManualRecogCard(img, null, EN, EN, ref card));
+            Assert.Equal("5550100", card.GetFieldString(WCFieldID.Office_TEL1));
         }
     }
 }
