@@ -777,7 +777,7 @@ namespace WSBKernel
             m_stUserFor = (CARD_USE_FOR)info.GetValue("WSCard.m_stUserFor", typeof(CARD_USE_FOR));
             // The image field group is not part of the serialized data. It starts empty here and
             // is filled only when Clone is asked for images.
-            m_gfPic = new WSMultiField(3);
+            m_gfPic = new WSMultiField((int)SHARE_GROUP_MAX_COUNT.SGMC_IMGFILE);
         }
         public WSCard(CARD_USE_FOR cuf,
                        string stCateID, 
@@ -788,18 +788,18 @@ namespace WSBKernel
         {
             m_stUserFor = cuf;
             m_gsPhone = new WSGroupShare(SHARE_GROUP.SG_PHONE, SHARE_GROUP_MAX_COUNT.SGMC_PHONE);
-            m_gsEmail = new WSGroupShare(SHARE_GROUP.SG_EMAIL, SHARE_GROUP_MAX_COUNT.SGMC_ADDRESS);
-            m_gsWeb = new WSGroupShare(SHARE_GROUP.SG_WEB, SHARE_GROUP_MAX_COUNT.SGMC_ADDRESS);
-            m_gsIms = new WSGroupShare(SHARE_GROUP.SG_IMS, SHARE_GROUP_MAX_COUNT.SGMC_ADDRESS);
+            m_gsEmail = new WSGroupShare(SHARE_GROUP.SG_EMAIL, SHARE_GROUP_MAX_COUNT.SGMC_EMAIL);
+            m_gsWeb = new WSGroupShare(SHARE_GROUP.SG_WEB, SHARE_GROUP_MAX_COUNT.SGMC_WEB);
+            m_gsIms = new WSGroupShare(SHARE_GROUP.SG_IMS, SHARE_GROUP_MAX_COUNT.SGMC_IMS);
             m_gsAddr = new WSGroupShare(SHARE_GROUP.SG_ADDRESS, SHARE_GROUP_MAX_COUNT.SGMC_ADDRESS);
-            m_gsDate = new WSGroupShare(SHARE_GROUP.SG_DATE, SHARE_GROUP_MAX_COUNT.SGMC_NAME);
-            m_rNormalField = new WSMultiField(-1);
-            m_NameGroups = new WSGroups<WSNameGroup>(4);
-            m_nOrganizations = new WSGroups<WSOrgianGroup>(10);
-            m_NickName = new WSMultiField(4, WCFieldCateID.Nick_Name);
-            m_UserDefine = new WSMultiField(16);
+            m_gsDate = new WSGroupShare(SHARE_GROUP.SG_DATE, SHARE_GROUP_MAX_COUNT.SGMC_DATE);
+            m_rNormalField = new WSMultiField((int)SHARE_GROUP_MAX_COUNT.SGMC_NORMAL);
+            m_NameGroups = new WSGroups<WSNameGroup>((int)SHARE_GROUP_MAX_COUNT.SGMC_NAME);
+            m_nOrganizations = new WSGroups<WSOrgianGroup>((int)SHARE_GROUP_MAX_COUNT.SGMC_COMPANY);
+            m_NickName = new WSMultiField((int)SHARE_GROUP_MAX_COUNT.SGMC_NICKNAME, WCFieldCateID.Nick_Name);
+            m_UserDefine = new WSMultiField((int)SHARE_GROUP_MAX_COUNT.SGMC_USERDEFINE);
             m_gsCate = new WSCateField();
-            m_gfPic = new WSMultiField(3);
+            m_gfPic = new WSMultiField((int)SHARE_GROUP_MAX_COUNT.SGMC_IMGFILE);
             // The basic fields are created before the properties below write into them.
             InitBasicField(true, true);
 
@@ -816,18 +816,18 @@ namespace WSBKernel
         {
             m_stUserFor = cuf;
             m_gsPhone = new WSGroupShare(SHARE_GROUP.SG_PHONE, SHARE_GROUP_MAX_COUNT.SGMC_PHONE);
-            m_gsEmail = new WSGroupShare(SHARE_GROUP.SG_EMAIL, SHARE_GROUP_MAX_COUNT.SGMC_ADDRESS);
-            m_gsWeb = new WSGroupShare(SHARE_GROUP.SG_WEB, SHARE_GROUP_MAX_COUNT.SGMC_ADDRESS);
-            m_gsIms = new WSGroupShare(SHARE_GROUP.SG_IMS, SHARE_GROUP_MAX_COUNT.SGMC_ADDRESS);
+            m_gsEmail = new WSGroupShare(SHARE_GROUP.SG_EMAIL, SHARE_GROUP_MAX_COUNT.SGMC_EMAIL);
+            m_gsWeb = new WSGroupShare(SHARE_GROUP.SG_WEB, SHARE_GROUP_MAX_COUNT.SGMC_WEB);
+            m_gsIms = new WSGroupShare(SHARE_GROUP.SG_IMS, SHARE_GROUP_MAX_COUNT.SGMC_IMS);
             m_gsAddr = new WSGroupShare(SHARE_GROUP.SG_ADDRESS, SHARE_GROUP_MAX_COUNT.SGMC_ADDRESS);
-            m_gsDate = new WSGroupShare(SHARE_GROUP.SG_DATE, SHARE_GROUP_MAX_COUNT.SGMC_NAME);
-            m_rNormalField = new WSMultiField(-1);
-            m_NameGroups = new WSGroups<WSNameGroup>(4);
-            m_nOrganizations = new WSGroups<WSOrgianGroup>(10);
-            m_NickName = new WSMultiField(4, WCFieldCateID.Nick_Name);
-            m_UserDefine = new WSMultiField(16);
+            m_gsDate = new WSGroupShare(SHARE_GROUP.SG_DATE, SHARE_GROUP_MAX_COUNT.SGMC_DATE);
+            m_rNormalField = new WSMultiField((int)SHARE_GROUP_MAX_COUNT.SGMC_NORMAL);
+            m_NameGroups = new WSGroups<WSNameGroup>((int)SHARE_GROUP_MAX_COUNT.SGMC_NAME);
+            m_nOrganizations = new WSGroups<WSOrgianGroup>((int)SHARE_GROUP_MAX_COUNT.SGMC_COMPANY);
+            m_NickName = new WSMultiField((int)SHARE_GROUP_MAX_COUNT.SGMC_NICKNAME, WCFieldCateID.Nick_Name);
+            m_UserDefine = new WSMultiField((int)SHARE_GROUP_MAX_COUNT.SGMC_USERDEFINE);
             m_gsCate = new WSCateField();
-            m_gfPic = new WSMultiField(3);
+            m_gfPic = new WSMultiField((int)SHARE_GROUP_MAX_COUNT.SGMC_IMGFILE);
             InitBasicField(true, true);
             nDefaultMail = -1;
         }
@@ -1702,7 +1702,7 @@ namespace WSBKernel
                 case SHARE_GROUP.SG_CATEGORY:
                     // -1 marks groups with no fixed maximum, and 0 marks categories that belong to
                     // no group.
-                    return -1;
+                    return (int)SHARE_GROUP_MAX_COUNT.SGMC_CATEGORY;
                 case SHARE_GROUP.SG_EMAIL:
                     return (int)SHARE_GROUP_MAX_COUNT.SGMC_EMAIL;
                 case SHARE_GROUP.SG_IMS:
@@ -1714,7 +1714,7 @@ namespace WSBKernel
                 case SHARE_GROUP.SG_USERDEFINE:
                     return (int)SHARE_GROUP_MAX_COUNT.SGMC_USERDEFINE;
                 case SHARE_GROUP.SG_NORMAL:
-                    return -1;
+                    return (int)SHARE_GROUP_MAX_COUNT.SGMC_NORMAL;
                 case SHARE_GROUP.SG_PHONE:
                     return (int)SHARE_GROUP_MAX_COUNT.SGMC_PHONE;
                 case SHARE_GROUP.SG_WEB:
