@@ -149,9 +149,7 @@ namespace WSBKernel
         {
             try
             {
-                strID ret_id = (strID)Enum.Parse(typeof(strID), oneStr);
-                return ret_id;
-                
+                return (strID)Enum.Parse(typeof(strID), oneStr);
             }
             catch (Exception)
             {

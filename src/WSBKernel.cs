@@ -69,13 +69,11 @@ namespace WSBKernel
 		/// </summary>
 		public string GetString(string strKey)
 		{
-			XCountryCodeCell rCell;
 			if (strKey == null || strKey.Length == 0)
 				return "";
 
-			foreach(XCountryCodeCell wCell in m_rList)
+			foreach(XCountryCodeCell rCell in m_rList)
 			{
-				rCell = wCell;
 				if (rCell.Key.ToLower() == strKey.ToLower())
 					return rCell.Country;
 			}
@@ -126,8 +124,7 @@ namespace WSBKernel
 		{
 			try
 			{
-				MLG_COUNTRYCODE.strID id = (MLG_COUNTRYCODE.strID)Enum.Parse(typeof(MLG_COUNTRYCODE.strID), oneStr);
-				return id;
+				return (MLG_COUNTRYCODE.strID)Enum.Parse(typeof(MLG_COUNTRYCODE.strID), oneStr);
 			}
 			catch (Exception)
 			{
@@ -163,8 +160,7 @@ namespace WSBKernel
 		/// </summary>
 		public WCUI_CharSet GetUIByIdx(int nIdx)
 		{
-			WCUI_CharSet ui = (WCUI_CharSet)Enum.GetValues( typeof(WCUI_CharSet)).GetValue(nIdx);
-			return ui;
+			return (WCUI_CharSet)Enum.GetValues( typeof(WCUI_CharSet)).GetValue(nIdx);
 		}
 
 		/// <summary>
@@ -177,10 +173,9 @@ namespace WSBKernel
 			XCountryCodeUI ui;
 			foreach(XCountryCodeUI wUI in m_rList)
 			{
-				ui = wUI;
-				if (ui.uiCharSet == uiCharset)
+				if (wUI.uiCharSet == uiCharset)
 				{
-					ui.Add(strKey,strCountry);
+					wUI.Add(strKey,strCountry);
 					bFind = true;
 					break;
 				}
@@ -198,14 +193,12 @@ namespace WSBKernel
 		/// </summary>
 		public MLG_COUNTRYCODE.strID GetID(int nIdx)
 		{
-			MLG_COUNTRYCODE.strID ID = (strID)Enum.GetValues( typeof(MLG_COUNTRYCODE.strID) ).GetValue(nIdx);
-			return ID;
+			return (strID)Enum.GetValues( typeof(MLG_COUNTRYCODE.strID) ).GetValue(nIdx);
 		}
 
 		public string GetKey(int nIdx)
 		{
-			MLG_COUNTRYCODE.strID ID = GetID(nIdx);
-			return GetKeyByID(ID);
+			return GetKeyByID(GetID(nIdx));
 		}
 		
 
@@ -215,13 +208,11 @@ namespace WSBKernel
 		/// </summary>
 		public MLG_COUNTRYCODE.strID GetIDbyKey(string strKey)
 		{
-			MLG_COUNTRYCODE.strID ID;
 			string IDString = "cc_" + strKey.ToLower();
 			
 			try
 			{
-				ID = (MLG_COUNTRYCODE.strID)Enum.Parse(typeof(MLG_COUNTRYCODE.strID), IDString);			
-				return ID;
+				return (MLG_COUNTRYCODE.strID)Enum.Parse(typeof(MLG_COUNTRYCODE.strID), IDString);
 			}
 			catch (Exception)
 			{
@@ -251,9 +242,8 @@ namespace WSBKernel
 		{
 			// Uses the first list whose charset matches. If no list was loaded for the charset,
 			// the result is "".
-			foreach(XCountryCodeUI wUI in m_rList)
+			foreach(XCountryCodeUI rUI in m_rList)
 			{
-				XCountryCodeUI rUI = wUI;
 				if (wUICharSet == rUI.uiCharSet)
 					return rUI.GetString(strKey);
 			}
@@ -274,10 +264,10 @@ namespace WSBKernel
 			bool	bFind=false;
 			for(int i=0; i < nCount; i++)
 			{
-				WCUI_CharSet ui = (WCUI_CharSet)Enum.GetValues( typeof(WCUI_CharSet)).GetValue(i);;
+				WCUI_CharSet ui = (WCUI_CharSet)Enum.GetValues( typeof(WCUI_CharSet)).GetValue(i);
 				if(nOSLanguage == (ushort)ui)
 				{	// 一致 , LanguageのCharsetが無い時
-					wUICharSet = (WCUI_CharSet)(ushort)ui;
+					wUICharSet = ui;
 					bFind = true;
 					break;
 				}
@@ -289,7 +279,7 @@ namespace WSBKernel
 					WCUI_CharSet ui = (WCUI_CharSet)Enum.GetValues( typeof(WCUI_CharSet)).GetValue(i);
 					if((nOSLanguage %256) == ((ushort)ui %256))
 					{	// 一致 , 下位 1Byte
-						wUICharSet = (WCUI_CharSet)(ushort)ui;
+						wUICharSet = ui;
 						bFind = true;
 						break;
 					}
@@ -306,9 +296,8 @@ namespace WSBKernel
 		{
 			// Returns null when no list exists for the charset. Otherwise the index is checked by
 			// the inner list.
-			foreach(XCountryCodeUI wUI in m_rList)
+			foreach(XCountryCodeUI rUI in m_rList)
 			{
-				XCountryCodeUI rUI = wUI;
 				if (wUICharSet == rUI.UICharset)
 					return rUI.GetCellByIdx(nIdx);
 			}
@@ -330,10 +319,10 @@ namespace WSBKernel
 			bool	bFind=false;
 			for(int i=0; i < nCount; i++)
 			{
-				WCUI_CharSet ui = (WCUI_CharSet)Enum.GetValues( typeof(WCUI_CharSet)).GetValue(i);;
+				WCUI_CharSet ui = (WCUI_CharSet)Enum.GetValues( typeof(WCUI_CharSet)).GetValue(i);
 				if(nRecogCharset == (ushort)ui)
 				{	// 一致 , LanguageのCharsetが無い時
-					wUICharSet = (WCUI_CharSet)(ushort)ui;
+					wUICharSet = ui;
 					bFind = true;
 					break;
 				}
@@ -342,10 +331,10 @@ namespace WSBKernel
 			{
 				for(int i=0; i < nCount; i++)
 				{
-					WCUI_CharSet ui = (WCUI_CharSet)Enum.GetValues( typeof( WCUI_CharSet ) ).GetValue(i);;
+					WCUI_CharSet ui = (WCUI_CharSet)Enum.GetValues( typeof( WCUI_CharSet ) ).GetValue(i);
 					if((nRecogCharset %256) == ((ushort)ui %256))
 					{	// 一致 , 下位 1Byte
-						wUICharSet = (WCUI_CharSet)(ushort)ui;
+						wUICharSet = ui;
 						bFind = true;
 						break;
 					}

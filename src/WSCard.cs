@@ -208,7 +208,7 @@ namespace WSBKernel
             // followed by a line break.
             WSField result = this[WCFieldID.Corpate_Number];
             if (result != null)
-                szText += (result.ToText()) + "\r\n";
+                szText += result.ToText() + "\r\n";
             szText += Ims.ToText();
             szText += Date.ToText();
 
@@ -321,18 +321,14 @@ namespace WSBKernel
 
         public string GetText()
         {
-            string szText = "";
-
-            return szText;
+            return "";
         }
 
         public string GeneralAttachmentText
         {
             get
             {
-                string szAttachedString = "";
-
-                return szAttachedString;
+                return "";
             }
         }
 
@@ -850,8 +846,7 @@ namespace WSBKernel
 
             // Only a card meant for insertion gets a fresh ID and timestamps. Other uses leave
             // these fields empty for loading.
-            CARD_USE_FOR cfu = m_stUserFor;
-            if(cfu != CARD_USE_FOR.CUF_INSTER_TO_DB)
+            if(m_stUserFor != CARD_USE_FOR.CUF_INSTER_TO_DB)
                 return ;
 
             if(bCreatID)
@@ -1090,7 +1085,7 @@ namespace WSBKernel
                     WSField fld = new WSField(eid);                    
                     // The bin record carries the field ID it belongs to, so RestoreExtraInfo can
                     // find the matching field again after an XML round trip.
-                    aField.WCID = (ulong)(int)eid;
+                    aField.WCID = (ulong)eid;
                     fld.SetBinData(aField);
                     fld.SetValue(strField);
                     bRes = SetField(ref fld);
@@ -1251,12 +1246,9 @@ namespace WSBKernel
                     }
                     else if (nKernelID >= KernelID.ID_BCR_ENG_User_Define1 && nKernelID <= KernelID.ID_BCR_ENG_User_Define99)
                     {
-                        // English user-defined kernel IDs are shifted down by 1000 so they land on
-                        // the same User_Define slots as the non-English range. The two kernel
-                        // ranges must therefore stay exactly 1000 apart. For example,
-                        // ID_BCR_ENG_User_Define1 maps to User_Define only if it equals
-                        // ID_BCR_User_Define1 + 1000.
-                        retID = (WCFieldCateID)((int)WCFieldCateID.User_Define + (int)nKernelID - 1000 - (int)KernelID.ID_BCR_User_Define1);
+                        // English user-defined kernel IDs land on the same User_Define slots as the
+                        // non-English range.
+                        retID = (WCFieldCateID)((int)WCFieldCateID.User_Define + (int)nKernelID - (int)KernelID.ID_BCR_ENG_User_Define1);
                     }
                     break;
             }
@@ -1297,7 +1289,6 @@ namespace WSBKernel
  
             WCFieldCateID cID = WSField.GetCateID(fID);
             SHARE_GROUP sgp = GetShareGroupByCateID(cID);
-            ushort nIndex = WSField.GetFieldSeq(fID);
 
             switch (sgp)
             {
@@ -1358,7 +1349,6 @@ namespace WSBKernel
         {
             WCFieldCateID cID = WSField.GetCateID(fID);
             SHARE_GROUP sgp = GetShareGroupByCateID(cID);
-            ushort nseq = WSField.GetFieldSeq(fID);
 
             bool bRes = false;
             switch(sgp)
@@ -1428,7 +1418,6 @@ namespace WSBKernel
         {
             WCFieldCateID cID = WSField.GetCateID(fID);
             SHARE_GROUP sgp = GetShareGroupByCateID(cID);
-            ushort nIndex = WSField.GetFieldSeq(fID);
 
             switch (sgp)
             {
@@ -1521,7 +1510,7 @@ namespace WSBKernel
                     {
                         // WCID was stored from the field ID in AddFieldFromRecog. A record whose
                         // field no longer exists on this card is skipped.
-                        WSField rfld = GetField((WCFieldID)(int)rbin.WCID);
+                        WSField rfld = GetField((WCFieldID)rbin.WCID);
                         if (rfld != null)
                         {
                             rfld.SetBinData(rbin);
@@ -1793,8 +1782,7 @@ namespace WSBKernel
                     {
                         // Stored image names are relative. The project path is prefixed on every
                         // read, so moving the project folder keeps the names valid.
-                        strFront_Pic = XGlobalStorage.GetGlobalX().EnvirObj.ProjectPath + strFront_Pic;
-                        return strFront_Pic;
+                        return XGlobalStorage.GetGlobalX().EnvirObj.ProjectPath + strFront_Pic;
                     }
                     else
                         return "";
@@ -1813,8 +1801,7 @@ namespace WSBKernel
                     string strFront_Pic = fld.ToString();
                     if (null != strFront_Pic && strFront_Pic.Length > 0)
                     {
-                        strFront_Pic = XGlobalStorage.GetGlobalX().EnvirObj.ProjectPath + strFront_Pic;
-                        return strFront_Pic;
+                        return XGlobalStorage.GetGlobalX().EnvirObj.ProjectPath + strFront_Pic;
                     }
                     else
                         return "";
@@ -1833,8 +1820,7 @@ namespace WSBKernel
                     string strFront_Pic = fld.ToString();
                     if (null != strFront_Pic && strFront_Pic.Length > 0)
                     {
-                        strFront_Pic = XGlobalStorage.GetGlobalX().EnvirObj.ProjectPath + strFront_Pic;
-                        return strFront_Pic;
+                        return XGlobalStorage.GetGlobalX().EnvirObj.ProjectPath + strFront_Pic;
                     }
                     else
                         return "";
@@ -1980,7 +1966,7 @@ namespace WSBKernel
                     {
                         File.Delete(szFld.ToString());
                     }
-                    catch (System.Exception e)
+                    catch (System.Exception)
                     {
                         // The field is removed even when deleting the file fails, so the card no
                         // longer refers to the image.
@@ -2061,7 +2047,7 @@ namespace WSBKernel
                     }
                     return true;
                 }
-                catch (System.Exception e)
+                catch (System.Exception)
                 {
                     return false;
                 }
@@ -2099,7 +2085,7 @@ namespace WSBKernel
                 }
                 return false;
             }
-            catch (System.Exception e)
+            catch (System.Exception)
             {
                 return false;
             }

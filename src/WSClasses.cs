@@ -88,8 +88,8 @@ namespace WSBKernel
                 bool bExist = false;
                 foreach (WSField myField in m_rField)
                 {
-                    // Compares with ==, so unless WSField overloads that operator only the same
-                    // object counts as a duplicate.
+                    // WSField's == compares values, so a field with the same text counts as a
+                    // duplicate.
                     if (myField == otherField)
                     {
                         bExist = true;
@@ -210,12 +210,10 @@ namespace WSBKernel
         /// <returns></returns>
         public WSField GetField(WCFieldID fID)
         {
-            int nIdx = 0;
             foreach (WSField wf in m_rField)
             {
                 if (wf.GetID() == fID)
-                    return m_rField[nIdx];
-                ++nIdx;
+                    return wf;
             }
             return null;
         }
@@ -348,7 +346,6 @@ namespace WSBKernel
         }
         public bool SetFieldString(WCFieldID fid, string strValue)
         {
-            int nIdx = 0;
             // Sets the value on the first field with a matching ID. Otherwise a new field is
             // created while there is room; false means the group is full.
             foreach (WSField field in m_rField)
@@ -358,7 +355,6 @@ namespace WSBKernel
                     field.SetValue(strValue);    //值类型为衙门修改
                     return true;
                 }
-                nIdx++;
             }
             if (!IsFull)
             {
@@ -379,7 +375,6 @@ namespace WSBKernel
         public bool SetField(ref WSField rField)
         {
             WCFieldID fieldID = rField.GetID();
-            int nIdx = 0;
             foreach (WSField field in m_rField)
             {
                 if (field.GetID() == fieldID)
@@ -391,7 +386,6 @@ namespace WSBKernel
                     m_rField.Add(rField); 
                     return true;
                 }
-                nIdx++;
             }
             if (!IsFull)
             {

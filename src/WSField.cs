@@ -320,14 +320,13 @@ namespace WSBKernel
             DateTime dt = ToDateTimeValue();
             // The 'g' pattern gives the current culture's short date plus short time; the first
             // such format is used.
-            return dt.GetDateTimeFormats('g')[0].ToString();
+            return dt.GetDateTimeFormats('g')[0];
         }
         string ToAddressString()
         {
             if (this.GetContentType() == FIELD_CONTENT_TYPE.FCT_RECOGDATA_ADDR && m_rBinField != null)
             {
-                WSBinField aryAddr = (WSBinField)m_rBinField;
-                return aryAddr.ToString();
+                return m_rBinField.ToString();
             }
             return "";
         }
@@ -341,8 +340,7 @@ namespace WSBKernel
         {
             if (this.GetContentType() == FIELD_CONTENT_TYPE.FCT_RECOGDATA_ADDR && m_rBinField != null)
             {
-                WSBinField binData = m_rBinField;
-                return binData.ToDBString();
+                return m_rBinField.ToDBString();
             }
             return m_strValue;
         }
@@ -607,10 +605,7 @@ namespace WSBKernel
         }
         public string GetIDString()
         {
-            string strField = "";
-            
-            strField = m_nID.ToString();
-            return strField;
+            return m_nID.ToString();
         }
         /// <summary>
         /// Only null counts as empty; an empty string does not.

@@ -167,7 +167,7 @@ namespace WSBKernel
                 if (rtn == -11)
                 {  
                     // The caller's array is enlarged, and it receives the second call's data.
-                    Array.Resize<ushort>(ref aryCharSetID, (int)nGetNum+1);
+                    Array.Resize<ushort>(ref aryCharSetID, nGetNum + 1);
                     rtn = WCard_GetAllCharSet(aryCharSetID, aryCharSetID.Length, &nGetNum);
                 }
                 // The count is returned even when rtn is still an error, so a failed second call
@@ -187,7 +187,7 @@ namespace WSBKernel
                 if (rtn == -11)
                 {//array too small
                     // As in GetAllCharSet, the caller's aryRegion is enlarged and filled by the retry.
-                    Array.Resize<ushort>(ref aryRegion, (int)nGetNum + 1);
+                    Array.Resize<ushort>(ref aryRegion, nGetNum + 1);
                     rtn = WCard_GetRegionByCharSetID(wCharSetID, aryRegion, aryRegion.Length, &nGetNum, bAutoMode);
                 }
                 // -10 is checked after any retry, so an unknown charset yields 0 whether or not
@@ -268,11 +268,9 @@ namespace WSBKernel
         /// </summary>
         unsafe private WSKernel.ER_REG ManualRecogSide(ref int nFieldNum, WRECOG_CharSet wCharSetSetting, bool bForceAngle, ushort dwForceAngleDegress)
         {
-        	UInt16 wCharSetGetting = 0;
         	try
         	{
 	            IntPtr hUserDef = new IntPtr(0);
-	            int nSize = 0;
 	            int nField = 0;
 	            //Forced to rotated.
 	            //Angle est each char.
@@ -330,7 +328,6 @@ namespace WSBKernel
         	try
         	{
 	            IntPtr hUserDef = new IntPtr(0);//not define
-	            int nSize = 0;
 	            int nField = 0;
 	            int rtn = WCard_AutoRecog(&nField, hUserDef, (UInt16)wCharSetSetting, ref wCharSetGettingU16, ref dwAngleGetting);
 	            switch (rtn)
@@ -453,7 +450,7 @@ namespace WSBKernel
                         // skipped in str but still added to the field.
                         System.Text.StringBuilder strChar = new StringBuilder(30);
                         int nLengthReq = 0;
-                        int rtn3 = WCard_GetCharByFieldIdx(wFieldIdx, wCharIdx, strChar, strChar.Capacity, ref nLengthReq);
+                        WCard_GetCharByFieldIdx(wFieldIdx, wCharIdx, strChar, strChar.Capacity, ref nLengthReq);
 
                         BinField.AddCharByIdx(strChar.ToString(), rectChar);
                         if (strChar.Length > 0 && strChar[0] != '\0')
@@ -503,7 +500,7 @@ namespace WSBKernel
                         WCard_GetCharRectByFieldIdx(wFieldIdx2, wCharIdx, ref rectChar.left, ref rectChar.top, ref rectChar.right, ref rectChar.bottom);
                         System.Text.StringBuilder strChar = new StringBuilder(30);
                         int nLengthReq = 0;
-                        int rtn3 = WCard_GetCharByFieldIdx(wFieldIdx2, wCharIdx, strChar, strChar.Capacity, ref nLengthReq);
+                        WCard_GetCharByFieldIdx(wFieldIdx2, wCharIdx, strChar, strChar.Capacity, ref nLengthReq);
 
                         BinField.AddCharByIdx(strChar.ToString(), rectChar);
                         if (strChar.Length > 0 && strChar[0] != '\0')
@@ -571,7 +568,7 @@ namespace WSBKernel
                                 WCard_GetCharRectByFieldIdx(wFieldIdx, wCharIdx, ref rectChar.left, ref rectChar.top, ref rectChar.right, ref rectChar.bottom);
                                 System.Text.StringBuilder strChar = new StringBuilder(30);
                                 int nLengthReq = 0;
-                                int rtn3 = WCard_GetCharByFieldIdx(wFieldIdx,
+                                WCard_GetCharByFieldIdx(wFieldIdx,
                                     wCharIdx, strChar, strChar.Capacity, ref nLengthReq);
 
                                 BinField.AddCharByIdx(strChar.ToString(), rectChar);
@@ -689,7 +686,7 @@ namespace WSBKernel
                                 WCard_GetCharRectByFieldIdx(wFieldIdx, wCharIdx, ref rectChar.left, ref rectChar.top, ref rectChar.right, ref rectChar.bottom);
                                 System.Text.StringBuilder strChar = new StringBuilder(30);
                                 int nLengthReq = 0;
-                                int rtn3 = WCard_GetCharByFieldIdx(wFieldIdx,
+                                WCard_GetCharByFieldIdx(wFieldIdx,
                                     wCharIdx, strChar, strChar.Capacity, ref nLengthReq);
 
                                 BinField.AddCharByIdx(strChar.ToString(), rectChar);
@@ -768,7 +765,7 @@ namespace WSBKernel
                                 WCard_GetCharRectByFieldIdx(wFieldIdx, wCharIdx, ref rectChar.left, ref rectChar.top, ref rectChar.right, ref rectChar.bottom);
                                 System.Text.StringBuilder strChar = new StringBuilder(30);
                                 int nLengthReq = 0;
-                                int rtn3 = WCard_GetCharByFieldIdx(wFieldIdx,
+                                WCard_GetCharByFieldIdx(wFieldIdx,
                                     wCharIdx, strChar, strChar.Capacity, ref nLengthReq);
 
                                 BinField.AddCharByIdx(strChar.ToString(), rectChar);

@@ -147,9 +147,8 @@ namespace WSBKernel
                 }
                 else
                 {
-                    char no = '号';
                     tNo = Street.LastIndexOf('號');
-                    if (tNo < 0) tNo = Street.LastIndexOf(no);
+                    if (tNo < 0) tNo = Street.LastIndexOf('号');
                     if (tNo > 0 && tNo < Street.Length - 1)
                     {
                         Street_Utf8 = Street.Substring(0, tNo + 1);
@@ -295,7 +294,7 @@ namespace WSBKernel
             // The primary language sits in the low byte, so % 256 drops the sublanguage. For
             // example 0x0804 % 256 = 0x04. Any parent not listed, including an unknown value,
             // falls back to AF_USA.
-            switch ((WRECOG_CharSet)(UInt16)(((UInt16)wCharSet) % 256))
+            switch ((WRECOG_CharSet)((UInt16)wCharSet % 256))
             {
                 case WRECOG_CharSet.PP_CHARSET_CHINESE_AUTO:
                     af = ADDR_FMT.AF_TAIWAN;
@@ -427,9 +426,7 @@ namespace WSBKernel
             // The field order here matches the order FromKernelString and FromDBString read back.
             // It carries the country display name, not the code, and Fmt is not included. Null
             // fields become empty lines.
-            string UTF8String = Street + "\n" + city + "\n" + state + "\n" + zip + "\n" + country + "\n";
-
-            return UTF8String;
+            return Street + "\n" + city + "\n" + state + "\n" + zip + "\n" + country + "\n";
         }
 
         /// <summary>
@@ -776,10 +773,7 @@ namespace WSBKernel
                         bGet = true;
                     }
                     nBegin = nFind + 1;
-                    if (nBegin < strDBString.Length)
-                    {
-                    }
-                    else
+                    if (nBegin >= strDBString.Length)
                     {
                         //ok，停止
                         bFlag = false;
@@ -818,7 +812,7 @@ namespace WSBKernel
                         case 5:
                             // A sixth section is read as an ADDR_FMT name. Enum.Parse throws on
                             // text that names no member.
-                            Fmt = (ADDR_FMT)ADDR_FMT.Parse(typeof(ADDR_FMT), strReturn);
+                            Fmt = (ADDR_FMT)Enum.Parse(typeof(ADDR_FMT), strReturn);
                             break;
                         default:
                             break;

@@ -81,11 +81,8 @@ namespace WSBKernel
 		/// </summary>
 		public bool IsEmpty()
 		{
-			WSField f;
-
-			foreach(WSField wF in m_rField)
+			foreach(WSField f in m_rField)
 			{
-				f = wF;
 				if (f.ToString().Length > 0)
 				{
 					return false;
@@ -105,12 +102,9 @@ namespace WSBKernel
 			// Returns the first field of the category, or null when there is none.
 			get
 			{
-				WSField f;
-
 				// 項目リスト中から指定した種別を探す。見つかった時
-				foreach(WSField wF in m_rField)
+				foreach(WSField f in m_rField)
 				{
-					f = wF;
 					if (f.GetCateID() == fCateID)
 					{
 						return(f);
@@ -129,12 +123,10 @@ namespace WSBKernel
 		/// </summary>
 		public void Update(WSGroup otherws)
 		{
-			WSField f;
 			WSField of;
 			
-			foreach(WSField wF in otherws.m_rField)
+			foreach(WSField f in otherws.m_rField)
 			{
-				f= wF;
 				of = this[f.GetCateID()];
 				if (of != null)
 				{	// 一致
@@ -178,10 +170,8 @@ namespace WSBKernel
 			// may be on the other side.
 			get
 			{
-				WSField f;
-				foreach(WSField wF in m_rField)
+				foreach(WSField f in m_rField)
 				{
-					f = wF;
 					if (f.GetBinInfo() != null)
 					{
 						if (f.GetBinInfo().Side !=  CARDSIDE.CS_NOLINK)
@@ -480,7 +470,7 @@ namespace WSBKernel
 		{ 
 			get
 			{
-				WSField rField = (WSField)this[WCFieldCateID.First_Name];
+				WSField rField = this[WCFieldCateID.First_Name];
 				if(rField != null) 
 					return rField.ToString();
 				else
@@ -503,7 +493,7 @@ namespace WSBKernel
 		{ 
 			get
 			{
-				WSField rField = (WSField)this[WCFieldCateID.Last_Name];
+				WSField rField = this[WCFieldCateID.Last_Name];
 				if(rField != null) 
 					return rField.ToString();
 				else
@@ -526,7 +516,7 @@ namespace WSBKernel
 		{
 			get
 			{
-				WSField rField = (WSField)this[WCFieldCateID.Middle_Name];
+				WSField rField = this[WCFieldCateID.Middle_Name];
 				if(rField != null) 
 					return rField.ToString();
 				else
@@ -604,7 +594,7 @@ namespace WSBKernel
 		{ 
 			get
 			{
-				WSField rField = (WSField)this[WCFieldCateID.Pronu_First_Name];
+				WSField rField = this[WCFieldCateID.Pronu_First_Name];
 				if(rField != null) 
 					return rField.ToString();
 				else
@@ -627,7 +617,7 @@ namespace WSBKernel
 		{ 
 			get
 			{
-				WSField rField = (WSField)this[WCFieldCateID.Pronu_Last_Name];
+				WSField rField = this[WCFieldCateID.Pronu_Last_Name];
 				if(rField != null) 
 					return rField.ToString();
 				else
@@ -657,11 +647,11 @@ namespace WSBKernel
 				string str="";
 				if(LastNamePhonetic != null)
 				{
-					str = LastNamePhonetic.ToString();
+					str = LastNamePhonetic;
 				}
 				if(FirstNamePhonetic != null)
 				{
-					str = str + FirstNamePhonetic.ToString();
+					str = str + FirstNamePhonetic;
 				}
 				return str;
 			}
@@ -672,7 +662,7 @@ namespace WSBKernel
 		{
 			get
 			{
-				WSField rField = (WSField)this[WCFieldCateID.Prefix];
+				WSField rField = this[WCFieldCateID.Prefix];
 				if(rField != null) 
 					return rField.ToString();
 				else
@@ -696,7 +686,7 @@ namespace WSBKernel
 		{ 
 			get
 			{
-				WSField rField = (WSField)this[WCFieldCateID.Suffix];
+				WSField rField = this[WCFieldCateID.Suffix];
 				if(rField != null) 
 					return rField.ToString();
 				else
