@@ -1798,10 +1798,10 @@ namespace WSBKernel
                 WSField fld = m_gfPic.GetField(WCFieldID.Back_Pic_Name);
                 if (null != fld)
                 {
-                    string strFront_Pic = fld.ToString();
-                    if (null != strFront_Pic && strFront_Pic.Length > 0)
+                    string strBack_Pic = fld.ToString();
+                    if (null != strBack_Pic && strBack_Pic.Length > 0)
                     {
-                        return XGlobalStorage.GetGlobalX().EnvirObj.ProjectPath + strFront_Pic;
+                        return XGlobalStorage.GetGlobalX().EnvirObj.ProjectPath + strBack_Pic;
                     }
                     else
                         return "";
@@ -1817,10 +1817,10 @@ namespace WSBKernel
                 WSField fld = m_gfPic.GetField(WCFieldID.Logo_Pic_Name);
                 if (null != fld)
                 {
-                    string strFront_Pic = fld.ToString();
-                    if (null != strFront_Pic && strFront_Pic.Length > 0)
+                    string strLogo = fld.ToString();
+                    if (null != strLogo && strLogo.Length > 0)
                     {
-                        return XGlobalStorage.GetGlobalX().EnvirObj.ProjectPath + strFront_Pic;
+                        return XGlobalStorage.GetGlobalX().EnvirObj.ProjectPath + strLogo;
                     }
                     else
                         return "";
@@ -1844,7 +1844,7 @@ namespace WSBKernel
             {
                 string filename;
                 string szFName;
-                WSField szFld = null;
+                WSField fldPic = null;
                 switch (cit)
                 {
                     case CardImageType.CIT_FRONT:
@@ -1853,28 +1853,28 @@ namespace WSBKernel
                         // old one.
                         filename = XGlobalStorage.GetGlobalX().EnvirObj.ProjectPath + XGlobalStorage.GetGlobalX().EnvirObj.PicPath + CardID +"_f.yxo";
                         szFName = XGlobalStorage.GetGlobalX().EnvirObj.PicPath + CardID + "_f.yxo";
-                        szFld = m_gfPic.GetField(WCFieldID.Front_Pic_Name);
-                        if (szFld == null)
+                        fldPic = m_gfPic.GetField(WCFieldID.Front_Pic_Name);
+                        if (fldPic == null)
                         {
-                            szFld = new WSField(WCFieldID.Front_Pic_Name);
+                            fldPic = new WSField(WCFieldID.Front_Pic_Name);
                         }
                         break;
                     case CardImageType.CIT_BACK:
                         filename = XGlobalStorage.GetGlobalX().EnvirObj.ProjectPath + XGlobalStorage.GetGlobalX().EnvirObj.PicPath + CardID + "_b.yxo";
                         szFName = XGlobalStorage.GetGlobalX().EnvirObj.PicPath + CardID + "_b.yxo";
-                        szFld = m_gfPic.GetField(WCFieldID.Back_Pic_Name);
-                        if (szFld == null)
+                        fldPic = m_gfPic.GetField(WCFieldID.Back_Pic_Name);
+                        if (fldPic == null)
                         {
-                            szFld = new WSField(WCFieldID.Back_Pic_Name);
+                            fldPic = new WSField(WCFieldID.Back_Pic_Name);
                         }
                         break;
                     case CardImageType.CIT_LOGO:
                         filename = XGlobalStorage.GetGlobalX().EnvirObj.ProjectPath + XGlobalStorage.GetGlobalX().EnvirObj.PicPath + CardID + "_l.yxo";
                         szFName = XGlobalStorage.GetGlobalX().EnvirObj.PicPath + CardID + "_l.yxo";
-                        szFld = m_gfPic.GetField(WCFieldID.Logo_Pic_Name);
-                        if (szFld == null)
+                        fldPic = m_gfPic.GetField(WCFieldID.Logo_Pic_Name);
+                        if (fldPic == null)
                         {
-                            szFld = new WSField(WCFieldID.Logo_Pic_Name);
+                            fldPic = new WSField(WCFieldID.Logo_Pic_Name);
                         }
                         break;
                     default:
@@ -1894,10 +1894,10 @@ namespace WSBKernel
                     if (bRes)
                     {
                         // The old stored name is deleted before the new name is recorded.
-                        if (szFld.ToString().Length > 0)
-                            File.Delete(szFld.ToString());
-                        szFld.SetValue(szFName);
-                        m_gfPic.SetField(ref szFld);
+                        if (fldPic.ToString().Length > 0)
+                            File.Delete(fldPic.ToString());
+                        fldPic.SetValue(szFName);
+                        m_gfPic.SetField(ref fldPic);
                         int width = 0, height = 0;
                         if (GetImagePixel(filename, ref width, ref height))
                         {
@@ -1928,7 +1928,7 @@ namespace WSBKernel
 
         public bool UpdateImage(string strImgFile, CardImageType cit)
         {
-            WSField szFld = null;
+            WSField fldPic = null;
             // A null or empty path clears the slot. The size fields are zeroed, the file is
             // deleted and the field is removed.
             if (strImgFile == null || strImgFile.Length == 0)
@@ -1936,18 +1936,18 @@ namespace WSBKernel
                 switch (cit)
                 {
                     case CardImageType.CIT_FRONT:
-                        szFld = m_gfPic.GetField(WCFieldID.Front_Pic_Name);
+                        fldPic = m_gfPic.GetField(WCFieldID.Front_Pic_Name);
                         break;
                     case CardImageType.CIT_BACK:
-                        szFld = m_gfPic.GetField(WCFieldID.Back_Pic_Name);
+                        fldPic = m_gfPic.GetField(WCFieldID.Back_Pic_Name);
                         break;
                     case CardImageType.CIT_LOGO:
-                        szFld = m_gfPic.GetField(WCFieldID.Logo_Pic_Name);
+                        fldPic = m_gfPic.GetField(WCFieldID.Logo_Pic_Name);
                         break;
                     default:
                         throw new Exception("card insert type fail");
                 }
-                if (null != szFld)
+                if (null != fldPic)
                 {
                     switch (cit)
                     {
@@ -1964,16 +1964,16 @@ namespace WSBKernel
                     }
                     try
                     {
-                        File.Delete(szFld.ToString());
+                        File.Delete(fldPic.ToString());
                     }
                     catch (System.Exception)
                     {
                         // The field is removed even when deleting the file fails, so the card no
                         // longer refers to the image.
-                        m_gfPic.RemoveField(szFld.GetID());
+                        m_gfPic.RemoveField(fldPic.GetID());
                         return false;
                     }
-                    m_gfPic.RemoveField(szFld.GetID());
+                    m_gfPic.RemoveField(fldPic.GetID());
                 }
             }
             else
@@ -1991,28 +1991,28 @@ namespace WSBKernel
                     case CardImageType.CIT_FRONT:
                          filename = XGlobalStorage.GetGlobalX().EnvirObj.ProjectPath + XGlobalStorage.GetGlobalX().EnvirObj.PicPath +CardID +"_f.yxo";
                         szFName = XGlobalStorage.GetGlobalX().EnvirObj.PicPath + CardID + "_f.yxo";
-                        szFld = m_gfPic.GetField(WCFieldID.Front_Pic_Name);
-                        if (szFld == null)
+                        fldPic = m_gfPic.GetField(WCFieldID.Front_Pic_Name);
+                        if (fldPic == null)
                         {
-                            szFld = new WSField(WCFieldID.Front_Pic_Name);
+                            fldPic = new WSField(WCFieldID.Front_Pic_Name);
                         }
                         break;
                     case CardImageType.CIT_BACK:
                          filename = XGlobalStorage.GetGlobalX().EnvirObj.ProjectPath + XGlobalStorage.GetGlobalX().EnvirObj.PicPath + CardID + "_b.yxo";
                          szFName = XGlobalStorage.GetGlobalX().EnvirObj.PicPath + CardID + "_b.yxo";
-                        szFld = m_gfPic.GetField(WCFieldID.Back_Pic_Name);
-                        if (szFld == null)
+                        fldPic = m_gfPic.GetField(WCFieldID.Back_Pic_Name);
+                        if (fldPic == null)
                         {
-                            szFld = new WSField(WCFieldID.Back_Pic_Name);
+                            fldPic = new WSField(WCFieldID.Back_Pic_Name);
                         }
                          break;
                     case CardImageType.CIT_LOGO:
                          filename = XGlobalStorage.GetGlobalX().EnvirObj.ProjectPath + XGlobalStorage.GetGlobalX().EnvirObj.PicPath +CardID + "_l.yxo";
                          szFName = XGlobalStorage.GetGlobalX().EnvirObj.PicPath + CardID + "_l.yxo";
-                        szFld = m_gfPic.GetField(WCFieldID.Logo_Pic_Name);
-                        if (szFld == null)
+                        fldPic = m_gfPic.GetField(WCFieldID.Logo_Pic_Name);
+                        if (fldPic == null)
                         {
-                            szFld = new WSField(WCFieldID.Logo_Pic_Name);
+                            fldPic = new WSField(WCFieldID.Logo_Pic_Name);
                         }
                          break;
                     default:
@@ -2020,12 +2020,12 @@ namespace WSBKernel
                 }
                 try
                 {
-                    if (szFld.ToString().Length > 0)
-                        File.Delete(szFld.ToString());
+                    if (fldPic.ToString().Length > 0)
+                        File.Delete(fldPic.ToString());
                     // The copy overwrites an existing target file of the same name.
                     System.IO.File.Copy(strImgFile, filename, true);
-                    szFld.SetValue(szFName);
-                    m_gfPic.SetField(ref szFld);
+                    fldPic.SetValue(szFName);
+                    m_gfPic.SetField(ref fldPic);
 
                     int width = 0, height = 0;
                     // Sizes are recorded only for front and back. The logo has no size fields.

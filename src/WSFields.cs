@@ -301,10 +301,10 @@ namespace WSBKernel
 
             foreach (T w in m_rList)
             {
-                WSGroup wgOld = w as WSGroup;
-                if (wgOld.GetCurrSeq() == nSeq)
+                WSGroup wg = w as WSGroup;
+                if (wg.GetCurrSeq() == nSeq)
                 {
-                    return wgOld[nCateID];
+                    return wg[nCateID];
                 }
             }
             return null;
@@ -428,16 +428,16 @@ namespace WSBKernel
             {
                 if (rSkipCate != null)
                 {
-                    bool bBigbreak = false;
+                    bool bSkip = false;
                     foreach (WCFieldCateID nCate in rSkipCate)
                     {
                         if (other.GetCateID() == nCate)
                         {
-                            bBigbreak = true;
+                            bSkip = true;
                             break;
                         }
                     }
-                    if (bBigbreak)
+                    if (bSkip)
                         continue;
                     
                 }

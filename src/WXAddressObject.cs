@@ -136,14 +136,14 @@ namespace WSBKernel
         /// </summary>
         public  string GetGoogleStreet()
         {
-            string Street_Utf8 = Street;
+            string strStreet = Street;
             if (Street != null && Street.Length > 0)
             {
                 int tNo = Street.LastIndexOf(" ");
 
                 if (tNo > 0 && tNo < Street.Length - 1)
                 {
-                    Street_Utf8 = Street.Substring(0, tNo + 1);
+                    strStreet = Street.Substring(0, tNo + 1);
                 }
                 else
                 {
@@ -151,13 +151,13 @@ namespace WSBKernel
                     if (tNo < 0) tNo = Street.LastIndexOf('号');
                     if (tNo > 0 && tNo < Street.Length - 1)
                     {
-                        Street_Utf8 = Street.Substring(0, tNo + 1);
+                        strStreet = Street.Substring(0, tNo + 1);
                     }
                 }
 
                 //Gooogle解析时无法解析"1-2街号"的格式，故保证这种格式的地址在google上可准确显示
-                tNo = Street_Utf8.LastIndexOf("-");
-                if (tNo > 0 && tNo < Street_Utf8.Length - 1)
+                tNo = strStreet.LastIndexOf("-");
+                if (tNo > 0 && tNo < strStreet.Length - 1)
                 {
                     //-之前的数字起点
                     int tNoFront = -1;
@@ -165,16 +165,16 @@ namespace WSBKernel
                     // -1 when the hyphen is not preceded by a digit.
                     for (int uIdx = tNo - 1; uIdx >= 0; uIdx--)
                     {
-                        char c = Street_Utf8[uIdx];
+                        char c = strStreet[uIdx];
                         if (char.IsDigit(c)) tNoFront = uIdx;
                         else break;
                     }
 
                     //-之后的数字终点
                     int tNoBack = -1;
-                    for (int uIdx = tNo + 1; uIdx < Street_Utf8.Length; uIdx++)
+                    for (int uIdx = tNo + 1; uIdx < strStreet.Length; uIdx++)
                     {
-                        char c = Street_Utf8[uIdx];
+                        char c = strStreet[uIdx];
                         if (char.IsDigit(c)) tNoBack = uIdx;
                         else break;
                     }
@@ -182,12 +182,12 @@ namespace WSBKernel
                     // digit was found after the hyphen.
                     if (tNoFront >= 0 && tNoBack > 0)
                     {
-                        Street_Utf8 = Street_Utf8.Substring(0, tNoBack + 1);
+                        strStreet = strStreet.Substring(0, tNoBack + 1);
                     }
                 }
             }
 
-            return Street_Utf8;
+            return strStreet;
         }
         
         
@@ -658,15 +658,14 @@ namespace WSBKernel
         /// </summary>
         private string GetUTF8(string strSource)
         {
-            byte[] yy = System.Text.Encoding.UTF8.GetBytes(strSource ?? "");
+            byte[] aryUTF8 = System.Text.Encoding.UTF8.GetBytes(strSource ?? "");
 
-            string zx = "";
-            foreach (byte test in yy)
+            string strEncoded = "";
+            foreach (byte b in aryUTF8)
             {
-                string xx = "%" + test.ToString("X").PadLeft(2, '0');
-                zx += xx;
+                strEncoded += "%" + b.ToString("X").PadLeft(2, '0');
             }
-            return zx;
+            return strEncoded;
         }
         public string ToGoogleURL()
         {

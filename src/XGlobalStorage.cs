@@ -21,7 +21,7 @@ namespace WSBKernel
 			//============================================
 			static XGlobalStorage		m_GlobalStorage;
 
-			WSBUtility.EnviObj			m_Envirogj;
+			WSBUtility.EnviObj			m_EnviObj;
 
 			WDisplayCard	m_DisplayCard;
 			
@@ -51,7 +51,7 @@ namespace WSBKernel
 			//---------------------------------------
 			public XGlobalStorage(WSBUtility.EnviObj	env)
 			{
-				m_Envirogj	= env;
+				m_EnviObj	= env;
 
 				// Both orders start as first-then-last. The Asian and non-Asian orders are kept
 				// separately so each can be changed on its own.
@@ -134,7 +134,7 @@ namespace WSBKernel
 			//---------------------------------------
 			public WSBUtility.EnviObj EnvirObj
 			{
-				get {return m_Envirogj;}
+				get {return m_EnviObj;}
 			}
 		}
 }
