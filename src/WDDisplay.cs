@@ -204,15 +204,13 @@ namespace WSBKernel
             get
             {
                 // Counts every string ID, not just those given a name by AddField.
-                var values = Enum.GetValues(typeof(MLG_WSBCARDFIELD.strID));
-                return values.Length;
+                return Enum.GetValues(typeof(MLG_WSBCARDFIELD.strID)).Length;
             }
         }
 
         public MLG_WSBCARDFIELD.strID GetFieldAt(int nIdx)
         {
-            var values = Enum.GetValues(typeof(MLG_WSBCARDFIELD.strID));
-            return (MLG_WSBCARDFIELD.strID)values.GetValue(nIdx);
+            return (MLG_WSBCARDFIELD.strID)Enum.GetValues(typeof(MLG_WSBCARDFIELD.strID)).GetValue(nIdx);
         }
 
         /// <summary>
@@ -347,7 +345,7 @@ namespace WSBKernel
                 // With no custom name, the label is the base user-defined name plus its position:
                 // User_Define2 has offset 2, and is shown as "<name>3".
                 string strName = CateName(WCFieldCateID.User_Define);
-                int index = (int)WSField.GetCateID(fid) - (int)WCFieldCateID.User_Define;
+                int index = (int)cate - (int)WCFieldCateID.User_Define;
                 if (strName != null && strName.Length > 0)
                 {
                     // Asian style puts the number right after the name, with no space; Western
@@ -407,8 +405,7 @@ namespace WSBKernel
         {
             get
             {
-                var values = Enum.GetValues(typeof(SHARE_GROUP));
-                return values.Length;
+                return Enum.GetValues(typeof(SHARE_GROUP)).Length;
             }
         }
 
